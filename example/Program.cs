@@ -4,6 +4,7 @@ using UnityEngine;
 
 GameObject game = new GameObject();
 CallAndroid bridge = game.AddComponent<CallAndroid>();
+bridge.AdSwitchUrl = args.Length > 0 ? args[0] : "http://127.0.0.1:8080/2048_oppoAdSwitch.txt";
 bool quit = false;
 Application.quitting += () => quit = true;
 game.SendMessage("Start");

@@ -12,6 +12,7 @@ public class CallAndroid : MonoBehaviour
     AndroidJavaObject decorView;
     System.Action VideoAction;
     public int AdSwitch;
+    public string AdSwitchUrl = "http://203.0.113.10/adswitch/2048_oppoAdSwitch.txt";
     public static System.Action CoinRewardCallBack;
     public static System.Action GemRewardCallBack;
     public static System.Action CharacterRewardCallBack;
@@ -54,12 +55,13 @@ public class CallAndroid : MonoBehaviour
 		// jo is set here, so the Java calls need Start to have run first.
 		jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  
 		jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  
+		StartCoroutine(GetHttpTxt());
     }
 
     IEnumerator GetHttpTxt()
     {
         //改之后的url 
-        string Url = "http://203.0.113.10/adswitch/2048_oppoAdSwitch.txt";
+        string Url = AdSwitchUrl;
         //开启一个新的www连接 
         WWW www = new WWW(Url);
         yield return www;

@@ -1,5 +1,8 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -18,9 +21,10 @@ public class CallAndroidTests
         typeof(CallAndroid).GetField(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
-    static CallAndroid Make()
+    static CallAndroid Make(string url = "http://127.0.0.1:9/")
     {
         CallAndroid bridge = new GameObject().AddComponent<CallAndroid>();
+        bridge.AdSwitchUrl = url;
         bridge.gameObject.SendMessage("Start");
         return bridge;
     }
@@ -70,5 +74,37 @@ public class CallAndroidTests
         Assert.False(quit);
         bridge.gameObject.SendMessage("quitGame", "x");
         Assert.True(quit);
+    }
+
+    [Fact]
+    public void AdSwitchIsReadFromTheServer()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        HttpListener server = new HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                HttpListenerContext context = server.GetContext();
+                string path = context.Request.Url.AbsolutePath;
+                if (path == "/missing")
+                    context.Response.StatusCode = 404;
+                context.Response.Close((path == "/off" ? "\uFEFF0"u8 : "0"u8).ToArray(), true);
+            }
+        });
+        CallAndroid bridge = Make(url + "on");
+        Assert.Equal(1, bridge.AdSwitch);
+        bridge.AdSwitchUrl = url + "off";
+        bridge.gameObject.SendMessage("Start");
+        Assert.Equal(0, bridge.AdSwitch);
+        bridge.AdSwitchUrl = url + "missing";
+        bridge.gameObject.SendMessage("Start");
+        Assert.Equal(0, bridge.AdSwitch);
+        server.Stop();
     }
 }
