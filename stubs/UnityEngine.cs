@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine, which is not rebuilt: only the members that CallAndroid calls.
-// It has no player loop or scenes and draws nothing: the host sends Start and Update itself.
-// Its Android activity stands in for the ad SDK: it shows no ad, it records and prints each call.
+// Stand-in for the Unity engine: the members CallAndroid calls. No player loop or scenes, draws
+// nothing: the host sends Start and Update. The Android activity shows no ad, it records each call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
