@@ -114,8 +114,7 @@ public class CallAndroid : MonoBehaviour
     {
         DateTime nowTime = DateTime.Now;
         TimeSpan ts = nowTime.Subtract(lastTime);
-        // ts.Seconds is the seconds part only, so a gap of 75 seconds logs 15.
-        Debug.Log("showNativeAd time interval--》 " + ts.Seconds);
+        Debug.Log("showNativeAd time interval--》 " + ts.TotalSeconds);
 
         // The first call only starts the clock and shows nothing; later calls show an ad only when
         // at least 10 seconds have passed since the last one was shown.
@@ -165,10 +164,10 @@ public class CallAndroid : MonoBehaviour
     {
 
         msg = videoType;
-        // VideoAction is not cleared after it runs, so every completion callback runs it again
-        // until showVideoAd replaces it.
-        if (VideoAction != null)
-            VideoAction();
+        System.Action action = VideoAction;
+        VideoAction = null;
+        if (action != null)
+            action();
     }
     //播放出错回调(请在该方法中发放默认奖励)
     public void onVideoPlayError(string msg)

@@ -77,6 +77,20 @@ public class CallAndroidTests
     }
 
     [Fact]
+    public void VideoRewardIsGivenOncePerRequest()
+    {
+        CallAndroid bridge = Make();
+        string rewards = "";
+        bridge.gameObject.SendMessage("onVideoPlayComplete", "done");
+        bridge.showVideoAd(() => rewards += "first");
+        bridge.showVideoAd(() => rewards += "latest");
+        bridge.gameObject.SendMessage("onVideoPlayComplete", "done");
+        bridge.gameObject.SendMessage("onVideoPlayComplete", "done");
+        Assert.Equal("latest", rewards);
+        Assert.Equal(new[] { "showVideoAd()", "showVideoAd()" }, AndroidJavaObject.calls);
+    }
+
+    [Fact]
     public void AdSwitchIsReadFromTheServer()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
