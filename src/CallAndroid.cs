@@ -24,7 +24,7 @@ public class CallAndroid : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new CallAndroid();
+                _instance = new GameObject().AddComponent<CallAndroid>();
             }
             return CallAndroid._instance;
         }

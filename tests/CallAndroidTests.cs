@@ -32,7 +32,7 @@ public class CallAndroidTests
     [Fact]
     public void FirstIsKeptAndSecondDestroysItself()
     {
-        CallAndroid first = Make();
+        CallAndroid first = CallAndroid.Instance;
         CallAndroid second = new GameObject().AddComponent<CallAndroid>();
         Assert.True(first.gameObject.keptOnLoad);
         Assert.Same(first, CallAndroid.Instance);
