@@ -46,7 +46,7 @@ public class CallAndroid : MonoBehaviour
     public static System.Action videoCallBack;
     public static System.Action videoCallReliveBack;
 
-    private bool bannerVidible = true;
+    private bool bannerVisible = true;
     private bool firstTime = true;
     private DateTime lastTime = DateTime.Now;
     private void Start()
