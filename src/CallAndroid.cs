@@ -60,10 +60,8 @@ public class CallAndroid : MonoBehaviour
 
     IEnumerator GetHttpTxt()
     {
-        //改之后的url 
-        string Url = AdSwitchUrl;
         //开启一个新的www连接 
-        WWW www = new WWW(Url);
+        WWW www = new WWW(AdSwitchUrl);
         yield return www;
         if (www.error == null)
         {
@@ -112,8 +110,7 @@ public class CallAndroid : MonoBehaviour
 
     public void showNativeAds()
     {
-        DateTime nowTime = DateTime.Now;
-        TimeSpan ts = nowTime.Subtract(lastTime);
+        TimeSpan ts = DateTime.Now.Subtract(lastTime);
         Debug.Log("showNativeAd time interval--》 " + ts.TotalSeconds);
 
         // The first call only starts the clock and shows nothing; later calls show an ad only when
@@ -152,7 +149,6 @@ public class CallAndroid : MonoBehaviour
 
     public void showVideoAd(System.Action action)
     {
-        VideoAction = null;
         // A new call replaces any pending action, so only the latest request's reward runs.
         VideoAction = action;
         jo.Call("showVideoAd");
